@@ -16,7 +16,7 @@ namespace Loadwebapi
     /// </summary>
     abstract class AbstractDDWClient
     {
-        protected const string _baseURL = "https://www.dairydatawarehouse.com/api/";
+        protected static readonly string _baseURL = Environment.GetEnvironmentVariable("DDW_API_URL") ?? "https://www.dairydatawarehouse.com/api/";
         protected string _directory;
         public string _relativeURL { get; protected set; }
         public string[] _documents { get; protected set; }

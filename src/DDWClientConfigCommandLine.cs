@@ -17,7 +17,7 @@ namespace Loadwebapi {
             SecureString securestring = getPassword();
             // Copies the secure password into an ordinary string, because the credential and the
             // constructor both take strings.
-            string password = Marshal.PtrToStringAuto(Marshal.SecureStringToCoTaskMemUnicode(securestring));
+            string password = Marshal.PtrToStringUni(Marshal.SecureStringToCoTaskMemUnicode(securestring));
             // min and max sit one outside the enum range, so with values 1 to 3 only 1 through 3
             // are accepted, and min also marks invalid input.
             var apitypes =from object t in Enum.GetValues(typeof(APItype)) select (int)t;
