@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Loadwebapi;
 using Xunit;
 
@@ -6,18 +7,18 @@ namespace Loadwebapi.Tests
     public class ConfigArgsTests
     {
         [Fact]
-        public void Arguments_give_username_password_type_and_herds()
+        public async Task Arguments_give_username_password_type_and_herds()
         {
-            var herds = AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "3", "101,102" }).Result;
+            var herds = await AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "3", "101,102" });
             Assert.IsType<DDWClientConfigArgs>(herds);
             Assert.Equal("alice", herds._username);
             Assert.Equal("secret", herds._password);
             Assert.Equal(APItype.herd, herds._select);
             Assert.Equal(new[] { "101", "102" }, herds._herds);
 
-            Assert.Equal(APItype.gpluse, AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "1" }).Result._select);
+            Assert.Equal(APItype.gpluse, (await AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "1" }))._select);
 
-            var unknown = AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "herds" }).Result;
+            var unknown = await AbstractDDWClientConfigBuilder.Create(new[] { "alice", "secret", "herds" });
             Assert.Null(AbstractDDWClientBuilder.Create(unknown));
         }
     }

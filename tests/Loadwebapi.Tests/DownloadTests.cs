@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Loadwebapi.Tests
@@ -83,9 +84,9 @@ namespace Loadwebapi.Tests
         }
 
         [Fact]
-        public void getHerds_returns_the_served_herds()
+        public async Task getHerds_returns_the_served_herds()
         {
-            var herds = AbstractDDWClient.getHerds("alice", "secret").Result;
+            var herds = await AbstractDDWClient.getHerds("alice", "secret");
             Assert.Equal(2, (int)herds.Count);
             Assert.Equal(1, (int)herds[0].Id);
             Assert.Equal("South Farm", (string)herds[1].Name);
