@@ -47,9 +47,13 @@ namespace Loadwebapi
 
         protected void getData(string document, string directory, string url)
         {
-            // callAPI returns null after an exception and an empty string on a non-success status;
-            // a null here makes the Split call throw.
+            // callAPI returns null after an exception or a non-success status; nothing is written then,
+            // so a file saved earlier is kept.
             string content = callAPI(document, url).Result;
+            if (content == null)
+            {
+                return;
+            }
             Console.WriteLine(content.Split(new[] { '\r', '\n' }).FirstOrDefault());
             AbstractDDWClient.writeToCSV(directory, $"{document}-with-header", content);
             // The header row is taken to end at the first Environment.NewLine; with no such line
@@ -78,14 +82,14 @@ namespace Loadwebapi
         }
 
         /// <summary>
-        /// Catches every exception and returns null, so callers cannot tell a failure from a null
-        /// body except by checking.
+        /// Catches every exception and returns null, as it does for a non-success status, so callers
+        /// tell a failure from a body only by checking for null.
         /// </summary>
         public static async Task<string> callAPI(string document, string url, string username, string password)
         {
             try
             {
-                string r = "";
+                string r = null;
                 (url + document).WriteToConsoleWithColor(ConsoleColor.Blue);
                 var cred = new NetworkCredential
                 {
@@ -97,23 +101,28 @@ namespace Loadwebapi
                     Credentials = cred,
                     PreAuthenticate = true
                 };
-                var client = new HttpClient(handler);
-                // Scales the default timeout twenty times, so the default 100 seconds becomes 2000
-                // seconds.
-                client.Timeout = new TimeSpan(client.Timeout.Ticks * 20);
-                // The full document URL is the base address, so the GET below passes an empty
-                // relative URI.
-                client.BaseAddress = new Uri(url + document);
-                client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage response = client.GetAsync("").Result;
-                if (response.IsSuccessStatusCode)
+                // Disposing the client disposes its handler too.
+                using (var client = new HttpClient(handler))
                 {
-                    string ss = await response.Content.ReadAsStringAsync();
-                    r = ss;
-                }
-                else
-                {
-                    Console.WriteLine($"{(int)response.StatusCode} ({response.ReasonPhrase})");
+                    // Scales the default timeout twenty times, so the default 100 seconds becomes 2000
+                    // seconds.
+                    client.Timeout = new TimeSpan(client.Timeout.Ticks * 20);
+                    // The full document URL is the base address, so the GET below passes an empty
+                    // relative URI.
+                    client.BaseAddress = new Uri(url + document);
+                    client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("text/plain"));
+                    using (HttpResponseMessage response = client.GetAsync("").Result)
+                    {
+                        if (response.IsSuccessStatusCode)
+                        {
+                            string ss = await response.Content.ReadAsStringAsync();
+                            r = ss;
+                        }
+                        else
+                        {
+                            Console.WriteLine($"{(int)response.StatusCode} ({response.ReasonPhrase})");
+                        }
+                    }
                 }
                 return r;
 

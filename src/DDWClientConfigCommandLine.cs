@@ -47,7 +47,7 @@ namespace Loadwebapi {
             if (select == (int)APItype.herd)
             {
                 // Fetches the herd list with the entered credentials so the user can pick ids; a
-                // failed call gives null, and the foreach then throws.
+                // failed call gives null, and getHerds then throws.
                 var herdids = await AbstractDDWClient.getHerds(username, password);
                 Console.WriteLine("Available herds");
                 

@@ -23,9 +23,9 @@ namespace Loadwebapi
         async Task<string[]> getGplusEDoc(string username, string password)
         {
             string urls = await callAPI(gpluse, _baseURL, username, password);
-            // Expects one document name per CRLF line; blank lines are dropped, and a null
-            // response makes Split throw.
-            return Regex.Split(urls, "\r\n").Where(s => !String.IsNullOrEmpty(s)).ToArray();
+            // Expects one document name per CRLF line; blank lines are dropped, and a failed call
+            // (null) lists nothing.
+            return Regex.Split(urls ?? "", "\r\n").Where(s => !String.IsNullOrEmpty(s)).ToArray();
         }
     }
 }

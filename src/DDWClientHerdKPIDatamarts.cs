@@ -10,8 +10,9 @@ namespace Loadwebapi
         async Task<string[]> getDatamarts(string username, string password)
         {
             string datamarts = await callAPI(herdKPI, _baseURL, username, password);
-            // One datamart name per CRLF line; blank lines are dropped.
-            return Regex.Split(datamarts, "\r\n").Where(s => !String.IsNullOrEmpty(s)).ToArray();
+            // One datamart name per CRLF line; blank lines are dropped, and a failed call (null) lists
+            // nothing.
+            return Regex.Split(datamarts ?? "", "\r\n").Where(s => !String.IsNullOrEmpty(s)).ToArray();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -58,13 +57,12 @@ namespace Loadwebapi.Tests
         }
 
         [Fact]
-        public void A_document_the_API_lacks_leaves_only_an_empty_with_header_file()
+        public void A_document_the_API_lacks_is_not_written()
         {
             var (folder, output) = _api.Run("alice", "secret", "3", "9");
             Assert.Contains("404 (Not Found)", output);
-            var files = Directory.GetFiles(Path.Combine(folder, "herds", "9"));
-            Assert.Equal(StubApiFixture.HerdDocuments.Select(d => d + ".csv-with-header.csv").OrderBy(f => f), files.Select(Path.GetFileName).OrderBy(f => f));
-            Assert.All(files, f => Assert.Equal(0, new FileInfo(f).Length));
+            Assert.Contains("Finished normally", output);
+            Assert.Empty(Directory.GetFiles(Path.Combine(folder, "herds", "9")));
         }
 
         [Fact]
