@@ -77,8 +77,7 @@ namespace Loadwebapi
 
         private async Task<string> callAPI(string document, string url)
         { 
-            string content = await callAPI(document, url, this._config._username, this._config._password);
-            return content;
+            return await callAPI(document, url, this._config._username, this._config._password);
         }
 
         /// <summary>
@@ -115,8 +114,7 @@ namespace Loadwebapi
                     {
                         if (response.IsSuccessStatusCode)
                         {
-                            string ss = await response.Content.ReadAsStringAsync();
-                            r = ss;
+                            r = await response.Content.ReadAsStringAsync();
                         }
                         else
                         {
